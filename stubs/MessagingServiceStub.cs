@@ -98,9 +98,10 @@ namespace SYRIVO.Sdk.Stubs
                 case "sendMessage":
                 case "sendMessageWithEventing":
                     string messageId = Send(Values(request, "recipientUris", "uri"), (string)request.Element(Service + "messageText"));
-                    if (request.Element(Service + "url") != null)
+                    string url = (string)request.Element(Service + "url");
+                    if (url != null)
                     {
-                        eventingUrls[messageId] = (string)request.Element(Service + "url");
+                        eventingUrls[messageId] = url;
                     }
                     return Response(operation, new XElement(Service + "messageId", messageId));
                 case "getMessageDeliveryStatuses":
