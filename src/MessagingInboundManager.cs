@@ -36,16 +36,15 @@ namespace SYRIVO.Sdk.Messaging.InboundCapability
             ParameterValidation.ValidateCollectionAndElements("recipients", recipients);
             ParameterValidation.Validate("messageText", messageText);
 
-            // This is the caller's own collection, not a copy. The returned OutboundMessage shares
-            // it, so later changes by the caller show up in that message.
-            Collection<string> recipientUris = recipients;
             // If the service faults, the SoapException is converted by ExceptionResolver and
             // thrown, and no OutboundMessage is built.
-            string outboundMessageId = messagingInboundService.sendMessage(recipientUris, messageText);
+            string outboundMessageId = messagingInboundService.sendMessage(recipients, messageText);
                       
             OutboundMessage outboundMessage = new OutboundMessage();
 
-            outboundMessage.RecipientUris = recipientUris;
+            // This is the caller's own collection, not a copy. The returned OutboundMessage shares
+            // it, so later changes by the caller show up in that message.
+            outboundMessage.RecipientUris = recipients;
             outboundMessage.MessageText = messageText;
             outboundMessage.MessageId = outboundMessageId;
 
@@ -65,10 +64,9 @@ namespace SYRIVO.Sdk.Messaging.InboundCapability
             // to the service exactly as they are.
             ParameterValidation.Validate("message", message);
 
-            Collection<string> recipientUris = message.RecipientUris;
             // This updates the object passed in and returns that same instance, so the caller's
             // message gains the new MessageId.
-            message.MessageId = messagingInboundService.sendMessage(recipientUris, message.MessageText);
+            message.MessageId = messagingInboundService.sendMessage(message.RecipientUris, message.MessageText);
 
             return message;
         }
@@ -110,12 +108,11 @@ namespace SYRIVO.Sdk.Messaging.InboundCapability
             ParameterValidation.Validate("messageText", messageText);
             ParameterValidation.Validate("url", url);
 
-            Collection<string> recipientUris = recipients;
-            string outboundMessageId = messagingInboundService.sendMessageWithEventing(recipientUris, messageText, url);
+            string outboundMessageId = messagingInboundService.sendMessageWithEventing(recipients, messageText, url);
 
             OutboundMessage outboundMessage = new OutboundMessage();
 
-            outboundMessage.RecipientUris = recipientUris;
+            outboundMessage.RecipientUris = recipients;
             outboundMessage.MessageText = messageText;
             // The callback url is stored as well, so the returned message records where delivery
             // events are sent.
@@ -196,9 +193,8 @@ namespace SYRIVO.Sdk.Messaging.InboundCapability
         {
             // The collection and each of its ids are validated before the request is made.
             ParameterValidation.ValidateCollectionAndElements("msgIds", msgIds);
-            Collection<string> messageIds = msgIds;            
             // The count returned is whatever the service reports as cleared.
-            return messagingInboundService.clearReceivedMessages(messageIds); 
+            return messagingInboundService.clearReceivedMessages(msgIds); 
         }
 
         /// <summary>
