@@ -57,8 +57,8 @@ namespace SYRIVO.Sdk.Messaging.InboundCapability {
                 results = this.Invoke("getMessageDeliveryStatuses", new object[] {
                     messageId});
             }
-            catch (System.Web.Services.Protocols.SoapException sex) {
-                throw Sdk.Core.ExceptionResolver.Instance.DeriveException(sex);
+            catch (System.Web.Services.Protocols.SoapException soapException) {
+                throw Sdk.Core.ExceptionResolver.Instance.DeriveException(soapException);
             }
             return ((System.Collections.ObjectModel.Collection<MessageDeliveryStatus>)(results[0]));
         }
@@ -97,8 +97,8 @@ namespace SYRIVO.Sdk.Messaging.InboundCapability {
                 results = this.Invoke("getReceivedMessages", new object[] {
                     keyword});
             }
-            catch (System.Web.Services.Protocols.SoapException sex) {
-                throw Sdk.Core.ExceptionResolver.Instance.DeriveException(sex);
+            catch (System.Web.Services.Protocols.SoapException soapException) {
+                throw Sdk.Core.ExceptionResolver.Instance.DeriveException(soapException);
             }
             return ((System.Collections.ObjectModel.Collection<Message>)(results[0]));
         }
@@ -137,8 +137,8 @@ namespace SYRIVO.Sdk.Messaging.InboundCapability {
                     recipientUris,
                     messageText});
             }
-            catch (System.Web.Services.Protocols.SoapException sex) {
-                throw Sdk.Core.ExceptionResolver.Instance.DeriveException(sex);
+            catch (System.Web.Services.Protocols.SoapException soapException) {
+                throw Sdk.Core.ExceptionResolver.Instance.DeriveException(soapException);
             }
             return ((string)(results[0]));
         }
@@ -179,8 +179,8 @@ namespace SYRIVO.Sdk.Messaging.InboundCapability {
                     messageText,
                     url});
             }
-            catch (System.Web.Services.Protocols.SoapException sex) {
-                throw Sdk.Core.ExceptionResolver.Instance.DeriveException(sex);
+            catch (System.Web.Services.Protocols.SoapException soapException) {
+                throw Sdk.Core.ExceptionResolver.Instance.DeriveException(soapException);
             }
             return ((string)(results[0]));
         }
@@ -220,8 +220,8 @@ namespace SYRIVO.Sdk.Messaging.InboundCapability {
                 results = this.Invoke("clearReceivedMessages", new object[] {
                     messageIds});
             }
-            catch (System.Web.Services.Protocols.SoapException sex) {
-                throw Sdk.Core.ExceptionResolver.Instance.DeriveException(sex);
+            catch (System.Web.Services.Protocols.SoapException soapException) {
+                throw Sdk.Core.ExceptionResolver.Instance.DeriveException(soapException);
             }
             return ((int)(results[0]));
         }
